@@ -89,7 +89,10 @@ namespace MSSDefinitions
 			if (dtFieldsDefs != null)
 			{
 				dtFieldsDefs.Rows.Clear();
-				dtFieldsDefs.Columns.Clear();
+				// Reset drops the columns and also the indexes of the views made over this table
+				// (pGetFieldDef and the others), which would otherwise still point at the removed
+				// columns when the new rows load.
+				dtFieldsDefs.Reset();
 			}
 
 			Def_Database.ExecuteQuery("SELECT * "

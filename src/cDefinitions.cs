@@ -845,12 +845,6 @@ namespace MSSDefinitions
 					else
 						sDeleteSQL = sDeleteSQL + sField + " = " + dRowToDelete[sField].ToString().sysQuotedStr();
 				}
-				else
-				{
-					// Stops at the first non-key field, so key fields must come first in dtFields;
-					// a key listed after a non-key field is never added to the WHERE clause.
-					break;
-				}
 			}
 
 			if (bIsBO)

@@ -770,7 +770,7 @@ namespace MSSDefinitions
 				if (drField[TYPE_INDEX].ToString() == "NUM")
 					sInsValues += drvToInsert[sField].ToString().sysStringToDecimalAsString();
 				else
-					sInsValues += drvToInsert[sField].ToString().sysQuotedStr();
+					sInsValues += drvToInsert[sField].ToString().Replace("'", "''").sysQuotedStr();
 			}
 
 			if (bIsBO)
@@ -843,7 +843,7 @@ namespace MSSDefinitions
 					if (drField[TYPE_INDEX].ToString() == "NUM")
 						sDeleteSQL = sDeleteSQL + sField + " = " + dRowToDelete[sField].ToString().sysStringToDecimalAsString();
 					else
-						sDeleteSQL = sDeleteSQL + sField + " = " + dRowToDelete[sField].ToString().sysQuotedStr();
+						sDeleteSQL = sDeleteSQL + sField + " = " + dRowToDelete[sField].ToString().Replace("'", "''").sysQuotedStr();
 				}
 			}
 
@@ -876,7 +876,7 @@ namespace MSSDefinitions
 					if (drField[TYPE_INDEX].ToString() == "NUM")
 						sWhereSQL = sWhereSQL + sField + " = " + dRowToUpdate[sField].ToString().sysStringToDecimalAsString();
 					else
-						sWhereSQL = sWhereSQL + sField + " = " + dRowToUpdate[sField].ToString().sysQuotedStr();
+						sWhereSQL = sWhereSQL + sField + " = " + dRowToUpdate[sField].ToString().Replace("'", "''").sysQuotedStr();
 				}
 				else
 				{
@@ -886,7 +886,7 @@ namespace MSSDefinitions
 					if (drField[TYPE_INDEX].ToString() == "NUM")
 						sValuesSQL = sValuesSQL + sField + " = " + dRowToUpdate[sField].ToString().sysStringToDecimalAsString();
 					else
-						sValuesSQL = sValuesSQL + sField + " = " + dRowToUpdate[sField].ToString().sysQuotedStr();
+						sValuesSQL = sValuesSQL + sField + " = " + dRowToUpdate[sField].ToString().Replace("'", "''").sysQuotedStr();
 				}
 			}
 

@@ -341,7 +341,7 @@ namespace MSSDefinitions.Tests
 			List<string> sFields, sTypes;
 			cDefinitions.pGetTableFieldsList("CLI", out sFields, out sTypes);
 
-			Assert.Equal("INSERT INTO MSCLI(CLICOD, CLINOM, CLIZON, CLISAL, CLIOBS, CLIST3, CLITER) VALUES ('1', 'O'Neil', '2', 12.5, '', 'N', 7)",
+			Assert.Equal("INSERT INTO MSCLI(CLICOD, CLINOM, CLIZON, CLISAL, CLIOBS, CLIST3, CLITER) VALUES ('1', 'O''Neil', '2', 12.5, '', 'N', 7)",
 						 cDefinitions.Construct_INSERT_SQL(drvRecord, pFields("CLI").ToTable(), "CLI", true, 7));
 			Assert.Equal("INSERT INTO MSCLI(CLICOD, CLINOM, CLIZON, CLISAL, CLIOBS) VALUES ('1', 'O''Neil', '2', 12.5, '')",
 						 cDefinitions.Construct_INSERT_SQL(drvRecord.Row, sFields, sTypes, "CLI", false, 7));
@@ -370,12 +370,13 @@ namespace MSSDefinitions.Tests
 		{
 			DataRowView drvRecord = pNewRecord();
 			DataTable dtFields = pFields("CLI").ToTable();
+			drvRecord["CLIZON"] = "D'2";
 
-			Assert.Equal("DELETE FROM MSCLI WHERE CLICOD = '1' AND CLIZON = '2'",
+			Assert.Equal("DELETE FROM MSCLI WHERE CLICOD = '1' AND CLIZON = 'D''2'",
 						 cDefinitions.Construct_DELETE_SQL(drvRecord, dtFields, "CLI", false, 0));
-			Assert.Equal("DELETE FROM MSCLI WHERE CLICOD = '1' AND CLIZON = '2' AND CLITER = 7",
+			Assert.Equal("DELETE FROM MSCLI WHERE CLICOD = '1' AND CLIZON = 'D''2' AND CLITER = 7",
 						 cDefinitions.Construct_DELETE_SQL(drvRecord, dtFields, "CLI", true, 7));
-			Assert.Equal("UPDATE MSCLI SET CLINOM = 'O'Neil', CLISAL = 12.5, CLIOBS = '' WHERE CLICOD = '1' AND CLIZON = '2'",
+			Assert.Equal("UPDATE MSCLI SET CLINOM = 'O''Neil', CLISAL = 12.5, CLIOBS = '' WHERE CLICOD = '1' AND CLIZON = 'D''2'",
 						 cDefinitions.Construct_UPDATE_SQL(drvRecord, dtFields, "CLI", false, 0));
 		}
 	}

@@ -616,7 +616,7 @@ namespace MSSDefinitions
 		public static string Construct_CREATE_INDEX_SQL(DataTable dtFields, string sTableID, bool bBackDB = false)
 		{
 			string sSQL = "";
-			int INDEX_INDEX = 3;
+			int FIELD_INDEX = 3;
 
 			foreach (DataRow drField in dtFields.Rows)
 			{
@@ -624,7 +624,7 @@ namespace MSSDefinitions
 				{
 					if (sSQL != "")
 						sSQL += ", ";
-					sSQL += drField[INDEX_INDEX].ToString();
+					sSQL += drField[FIELD_INDEX].ToString();
 				}
 			}
 
@@ -646,7 +646,7 @@ namespace MSSDefinitions
 			string sValues = "";
 			iFieldsIndex = 0;
 
-			int INDEX_INDEX = 3;
+			int FIELD_INDEX = 3;
 
 			foreach(DataRowView drv in dvFields)
 			{
@@ -659,7 +659,7 @@ namespace MSSDefinitions
 					sValues += ", ";
 				if (bIsX3)
 					sValues += sX3Prefix;
-				sValues += drv[INDEX_INDEX].ToString();
+				sValues += drv[FIELD_INDEX].ToString();
 				if (bIsX3)
 					sValues += "_0";
 			}
@@ -723,7 +723,7 @@ namespace MSSDefinitions
 			string sValues = "";
 			iFieldsIndex = 0;
 
-			int INDEX_INDEX = 3;
+			int FIELD_INDEX = 3;
 
 			foreach(DataRowView drv in dvFields)
 			{
@@ -733,7 +733,7 @@ namespace MSSDefinitions
 				if (sValues != "")
 					sValues += ", ";
 
-				sValues += drv[INDEX_INDEX].ToString();
+				sValues += drv[FIELD_INDEX].ToString();
 			}
 
 			if (bToPC)

@@ -187,12 +187,12 @@ namespace MSSDefinitions
 			// previous index may not exist and drFirst is null.
 			var drFirst = pGetFieldDef(sTableId, int.Parse(drFieldToSwap["FDIdx"].ToString()) - 1);
 
-			var iInd = drFieldToSwap["FDIdx"].ToString();
+			var sIndex = drFieldToSwap["FDIdx"].ToString();
 
 			// Swaps the two index values as strings, so both rows keep a unique FDIdx within the
 			// table.
 			drFieldToSwap["FDIdx"] = drFirst["FDIdx"].ToString();
-			drFirst["FDIdx"] = iInd;
+			drFirst["FDIdx"] = sIndex;
 		}
 
 		public static void pSwapFieldWithNext(string sTableId, DataRow drFieldToSwap)
@@ -208,10 +208,10 @@ namespace MSSDefinitions
 			if (drFirst == null)
 				return;
 
-			var iInd = drFieldToSwap["FDIdx"].ToString();
+			var sIndex = drFieldToSwap["FDIdx"].ToString();
 
 			drFieldToSwap["FDIdx"] = drFirst["FDIdx"].ToString();
-			drFirst["FDIdx"] = iInd;
+			drFirst["FDIdx"] = sIndex;
 		}
 
 		public static void pReOrderFields(DataView dvFields)
@@ -247,7 +247,7 @@ namespace MSSDefinitions
 		{
 			DataTable dtRecord = new DataTable(sTableId);
 			int i = 0;
-			int iIndex, j;
+			int iIndex;
 			// These are column positions in a field definition row, not names; they assume the
 			// FieldDefs column order with the name at 3 and the type at 6, and they break if that
 			// table gains or reorders columns.
@@ -470,7 +470,7 @@ namespace MSSDefinitions
 				sDefValue = drsSelFields[0]["DefValue"].ToString();
 
 				// Test if the sDefValue is empty
-				if (sDefValue.ToString() != "")
+				if (sDefValue != "")
 				{
 					// Test if there is No %DEFAULT% or %OPTIONS%
 					if ((sDefValue.IndexOf("%DEFAULT%") < 0) && (sDefValue.IndexOf("%OPTIONS%") < 0))
